@@ -301,6 +301,7 @@ public class GameController : Singleton<GameController>
             catchPercentPivot[index] = currentTarget[index].catchPercentPivot;
 
             circleAnimation[index] = target.GetComponentInChildren<CircleAnimation>();
+            CheckHideDiffText(index, true);
         }
     }
     //=========================================================
@@ -636,6 +637,9 @@ public class GameController : Singleton<GameController>
         Singleton<SoundManager>.Instance.PlaySource(SoundManager.Sources.game);
 
         CreateTarget(0, true, false); //pozovi metodu za kreiranje mete
+        CreateTarget(1, false, true);
+        CreateTarget(2, false, true);
+        CreateTarget(3, false, true);
         CreateNewBall(true); //pozovi metodu za kreiranje nove lopte
 
         SetPointsColor();

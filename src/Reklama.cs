@@ -37,6 +37,7 @@ public class Reklama : MonoBehaviour
 	{
 		if (!isInitialized) {
 
+			OnEnable();
 			InitAmazon();
 			InitAndroid ();
 			InitIOS ();
@@ -147,8 +148,8 @@ public class Reklama : MonoBehaviour
 
 	
 	/// <summary>
-	/// These are static, so Unity never calls them as messages on this MonoBehaviour; they must be
-	/// called explicitly to hook up the Chartboost callbacks.
+	/// These are static, so Unity never calls them as messages on this MonoBehaviour; Init calls
+	/// OnEnable once to hook up the Chartboost callbacks.
 	/// </summary>
 	public static void OnEnable()
 	{

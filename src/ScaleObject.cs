@@ -28,6 +28,7 @@ public class ScaleObject : MonoBehaviour
 		if (scaleOnEnable)
 		{
 			myTransform.localScale = Vector3.one * scaleFrom;
+			currentScale = scaleFrom;
 			isScaling = true;
 		}
 	}
@@ -52,9 +53,8 @@ public class ScaleObject : MonoBehaviour
 	public void Scale(float time = -1)
 	{
 		if (time >= 0) this.time = time;
-		// currentScale is not reset here or in OnEnable, so a repeat run carries on from where the
-		// last one ended.
 		myTransform.localScale = Vector3.one * scaleFrom;
+		currentScale = scaleFrom;
 		isScaling = true;
 	}
 }
