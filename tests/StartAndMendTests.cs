@@ -30,6 +30,7 @@ public class StartAndMendTests : GameTest
         Wait(1);
 
         Assert.Equal(before[0], targets[0].transform.position);
+        Assert.StartsWith("idle", targets[0].GetComponent<Animator>().state);
         Assert.Equal(-1.2f, before[1].x, 3);
         Assert.Equal(1.2f, before[2].x, 3);
         Assert.NotEqual(before[1].z, targets[1].transform.position.z);

@@ -45,7 +45,6 @@ namespace UnityEngine
         }
 
         public Transform root => parent is null ? this : parent.root;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
         private static Vector3 Divide(Vector3 a, Vector3 b) => new Vector3(a.x / b.x, a.y / b.y, a.z / b.z);
