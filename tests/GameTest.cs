@@ -31,6 +31,7 @@ public abstract class GameTest
         UnityEngine.Random.InitState(1);
         FlickThrowTouch.catchesInRow = 0;
         Player.quit = false;
+        Player.Touch(false, Vector3.zero);
         Player.LoadScene();
         Player.Frame();
     }

@@ -10,20 +10,26 @@ public class PieceTests : GameTest
     [Fact]
     public void ShowAdShowsEveryFourthCallAndAVideoEveryTwelfth()
     {
-        int interstitials = 0, videos = 0;
+        int interstitials = 0, videos = 0, watched = 0, ended = 0;
         Action<CBLocation> interstitial = location => interstitials++;
-        Action video = () => videos++;
+        Action video = () => videos++, watch = () => watched++, end = () => ended++;
         Chartboost.didDisplayInterstitial += interstitial;
         Reklama.OnVideoStarted += video;
+        Reklama.OnVideoWatched += watch;
+        Reklama.OnVideoEnded += end;
         for (int i = 0; i < 24; i++)
         {
             Reklama.ShowAd();
         }
         Chartboost.didDisplayInterstitial -= interstitial;
         Reklama.OnVideoStarted -= video;
+        Reklama.OnVideoWatched -= watch;
+        Reklama.OnVideoEnded -= end;
 
         Assert.Equal(4, interstitials);
         Assert.Equal(1, videos);
+        Assert.Equal(1, watched);
+        Assert.Equal(1, ended);
         Assert.Same(CBLocation.Startup, Reklama.GetChartboostLocation("Startup"));
         Assert.Same(CBLocation.GameOver, Reklama.GetChartboostLocation("GameOver"));
         Assert.Throws<Exception>(() => Reklama.GetChartboostLocation("Level"));

@@ -37,6 +37,10 @@ public class RoundTests : GameTest
         Assert.False(round.gameOverButton.enabled);
         Wait(1.1f);
         Assert.True(round.gameOverButton.enabled);
+        Do("key Escape");
+        Assert.Equal(GameController.Screens.Menu, round.CurrentScreen);
+        Assert.True(round.menuGUI.activeSelf);
+        Assert.False(round.scoreGUI.activeSelf);
 
         Assert.Equal(1, Interstitials(() => Wait(4)));
         Assert.True(round == null);
@@ -97,6 +101,7 @@ public class RoundTests : GameTest
         Wait(0.5f);
         Assert.Equal(2, Stats.Instance.caughtTotal);
         Assert.False(Gc.choosePopup.activeSelf);
+        Assert.Equal(Color.blue, Gc.canvasTransform.GetComponentsInChildren<UnityEngine.UI.Text>().Single(t => t.text.StartsWith("+")).color);
 
         Player.LoadScene();
         Player.Frame();

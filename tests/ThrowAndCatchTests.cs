@@ -40,6 +40,28 @@ public class ThrowAndCatchTests : GameTest
     }
 
     [Fact]
+    public void APressShowsTheShrinkingRingWithItsPercentOnTheTarget()
+    {
+        Do("click PlayButton");
+        Wait(1);
+        CircleAnimation ring = Gc.circleAnimation[0];
+        Assert.False(ring.GetComponent<Renderer>().enabled);
+        Player.Touch(true, new Vector3(540, 300, 0));
+        Wait(0.5f);
+
+        Assert.True(ring.GetComponent<Renderer>().enabled);
+        Assert.InRange(ring.GetPercent(), 40, 60);
+        Assert.InRange(ring.transform.localScale.x, 0.5f, 0.7f);
+        Assert.InRange(ring.circleCollider.bounds.extents.x, 0.2f, 0.4f);
+        string percent = ring.GetPercent() + "%";
+        Player.Frame();
+        Assert.Equal(percent, Gc.catchPercent[0].text);
+        Assert.True(Gc.catchPercentGO[0].activeSelf);
+        Assert.Equal(OnScreen(Gc.catchPercentPivot[0].transform), Gc.catchPercentGO[0].transform.position);
+        Player.Touch(false, new Vector3(540, 300, 0));
+    }
+
+    [Fact]
     public void ACurvedFlickScoresTheCurveBonus()
     {
         Do("click PlayButton");

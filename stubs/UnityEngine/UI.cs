@@ -60,7 +60,7 @@ namespace UnityEngine.UI
 
         protected virtual void OnEnable()
         {
-            DoStateTransition(isInteractable ? SelectionState.Normal : SelectionState.Disabled, true);
+            DoStateTransition(SelectionState.Normal, true);
         }
 
         protected virtual void DoStateTransition(SelectionState state, bool instant)
