@@ -168,14 +168,7 @@ namespace UnityEngine
             Transform t = copy.transform;
             t.children = new List<Transform>();
             t.parentTransform = parent;
-            if (parent is null)
-            {
-                t.localPosition = transform.position;
-            }
-            else
-            {
-                parent.children.Add(t);
-            }
+            parent?.children.Add(t);
             foreach (Transform child in transform.children)
             {
                 child.gameObject.Copy(t, map);
