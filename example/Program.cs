@@ -26,6 +26,10 @@ public static class Program
             }
             Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
         }
+        if (!Player.quit)
+        {
+            Application.Quit();
+        }
     }
 
     public static void Run(string[] words)

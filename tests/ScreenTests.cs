@@ -64,7 +64,6 @@ public class ScreenTests : GameTest
         Do("click PlayButton");
         GameController round = Gc;
         Do("click BackButton");
-        Player.Frame();
         Assert.True(round == null);
         Assert.Equal(GameController.Screens.Menu, Gc.CurrentScreen);
 
