@@ -964,6 +964,7 @@ public class GameController : Singleton<GameController>
         string[] scores = www.text.Split(',');
 
         Debug.Log(www.text);
+        www.Dispose();
 
         int red = -1;
         int blue = -1;
@@ -1075,8 +1076,8 @@ public class GameController : Singleton<GameController>
         else
         {
             Debug.Log("insert ok");
-            w.Dispose();
         }
+        w.Dispose();
     }
 }
 

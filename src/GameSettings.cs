@@ -243,9 +243,9 @@ public class GameSettings : Singleton<GameSettings>
 				System.Array.Resize(ref data.achievements, data.achievements.Length+len);
 			}
 			
-			// The loop runs over the saved length, which after the resize is never less than the
-			// manager's count.
-			for (int i = 0; i < data.achievements.Length; i++) 
+			// The loop stops at the shorter of the saved length and the manager's count, so entries
+			// of removed achievements are skipped.
+			for (int i = 0; i < data.achievements.Length && i < Singleton<AchievementsManager>.Instance.achievements.Count; i++) 
 			{
 				Singleton<AchievementsManager>.Instance.achievements[i].SetProgress(data.achievements[i].value);
 				if(data.achievements[i].completed) Singleton<AchievementsManager>.Instance.achievements[i].SetCompleted();

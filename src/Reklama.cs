@@ -397,13 +397,12 @@ public class Reklama : MonoBehaviour
 	private static void ShowInterstitialAdAndroid(string location)
 	{
 
-		// The static Location field decides the placement here, not the location argument, and a
-		// missing cache makes the show be skipped silently.
-		if(Chartboost.hasInterstitial(GetChartboostLocation(Location))) Chartboost.showInterstitial(GetChartboostLocation(Location));
+		// A missing cache makes the show be skipped silently.
+		if(Chartboost.hasInterstitial(GetChartboostLocation(location))) Chartboost.showInterstitial(GetChartboostLocation(location));
 
 		// The next interstitial is requested after every attempt so one is ready for the next
 		// show.
-		Chartboost.cacheInterstitial (GetChartboostLocation(Location));
+		Chartboost.cacheInterstitial (GetChartboostLocation(location));
 
 	}
 	

@@ -15,6 +15,7 @@ public class SaveTests : GameTest
         Singleton<AchievementsManager>.Instance.IncreaseAchievementProgress(Achievements.throwBall);
         Singleton<AchievementsManager>.Instance.IncreaseAchievementProgress(Achievements.nice100);
         Do("click ToggleMusic");
+        System.Array.Resize(ref Data.achievements, Data.achievements.Length + 1);
         Do("pause");
 
         Player.LoadScene();

@@ -68,6 +68,11 @@ public class StartAndMendTests : GameTest
                 Assert.Equal(1f, panel.transform.localScale.x);
                 panel.SetActive(false);
             }
+            panel.SetActive(true);
+            Wait(1);
+            panel.GetComponent<ScaleObject>().Scale();
+            Player.Frame();
+            Assert.InRange(panel.transform.localScale.x, 0.01f, 0.99f);
         }
     }
 }
