@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-public class StartAndMendTests : GameTest
+public class SceneTests : GameTest
 {
     [Fact]
     public void TheSceneLoadsAndTheMenuShows()
