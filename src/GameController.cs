@@ -293,7 +293,7 @@ public class GameController : Singleton<GameController>
         // created.
         if (currentScreen == Screens.Game || (lastScreen == Screens.Game && currentScreen == Screens.Achievements))
         {
-            GameObject target = Instantiate(TargetPrefabs[UnityEngine.Random.Range(0, TargetPrefabs.Length)], new Vector3(), Quaternion.identity) as GameObject; //kreiranje mete
+            GameObject target = Instantiate(TargetPrefabs[UnityEngine.Random.Range(0, TargetPrefabs.Length)], Vector3.zero, Quaternion.identity); //kreiranje mete
             currentTarget[index] = target.GetComponentInChildren<TargetScript>();
             currentTarget[index].SetIndex(index);
 
@@ -360,7 +360,7 @@ public class GameController : Singleton<GameController>
 
         if (currentScreen == Screens.Game || (lastScreen == Screens.Game && currentScreen == Screens.Achievements))
         {
-            currentBall = Instantiate(ballPrefab, defaultPosition, Quaternion.identity) as GameObject; //kreiranje lopte
+            currentBall = Instantiate(ballPrefab, defaultPosition, Quaternion.identity); //kreiranje lopte
             Debug.Log("ball created");
         }
     }
@@ -529,7 +529,7 @@ public class GameController : Singleton<GameController>
         }
 
         //kreiranje text-a
-        Transform point = Instantiate(pointsPrefab, pointText, Quaternion.identity) as Transform;
+        Transform point = Instantiate(pointsPrefab, pointText, Quaternion.identity);
         point.parent = canvasTransform;
         Vector3 pos3 = Camera.main.WorldToScreenPoint(pointText + Vector3.up * 0.5f);
         // The "+points" label is clamped to the middle 70% of the screen height and 90% of the

@@ -33,7 +33,7 @@ public class TargetScript : MonoBehaviour
         myTransform = transform.parent;
         myAnimator = GetComponent<TargetAnimator>();
 
-		Vector3 pos = new Vector3 (0, 0, 0); 
+		Vector3 pos = Vector3.zero;
 
 		// During the first five catches only the lower half of the curves' range is drawn.
 		float rng = Random.Range (0, Singleton<Stats>.Instance.caughtTotal < 5 ? 0.5f : 1);
@@ -62,7 +62,7 @@ public class TargetScript : MonoBehaviour
     {
         if(isMoving)
         {
-            //basic target moving with animation curve
+            //advanced targets move on their lanes with the animation curve
             if(myIndex == 1 || myIndex == 2)
             {
                 mT += Time.deltaTime * moveSpeed;
@@ -97,7 +97,7 @@ public class TargetScript : MonoBehaviour
         {
             if(fleeParticles)
             {
-                Transform p = Instantiate(fleeParticles, myTransform.position, Quaternion.identity) as Transform;
+                Transform p = Instantiate(fleeParticles, myTransform.position, Quaternion.identity);
 
                 if (target == Targets.knight)
                 {
@@ -200,7 +200,7 @@ public class TargetScript : MonoBehaviour
             yield return 0;
         }
 
-        Transform p = Instantiate(catchParticles, targetPos, catchParticles.rotation) as Transform;
+        Transform p = Instantiate(catchParticles, targetPos, catchParticles.rotation);
         // Mirrors the particles for every pivot but the first.
         p.GetChild(0).localScale = new Vector3(rng == 0 ? 1 : -1, 1, 1);
 
